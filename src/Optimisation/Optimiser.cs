@@ -454,14 +454,13 @@ namespace SDSWorkshop.Optimisation
         }
 
         /// <summary>
-        /// Replaces one randomly chosen gene with a value from the first parameter's limits.
-        /// ApplyParameterConstraints redraws it if it falls outside that gene's own limits.
+        /// Replaces one randomly chosen gene with a value drawn within that gene's own limits.
         /// </summary>
         public void MutateChromosome(int sol)
         {
             int chromo = GetRandomNumber(0, chromoSize-1);
             
-            matingPool[sol, chromo] = GetRandomNumber(lowerLimits[0], upperLimits[0]);
+            matingPool[sol, chromo] = GetRandomNumber(lowerLimits[chromo], upperLimits[chromo]);
         }
 
         public void MutateMatingPool()
