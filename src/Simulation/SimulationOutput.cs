@@ -51,12 +51,16 @@ namespace SDSWorkshop.Simulation
         }//end method
 
         /**
-         * Does nothing.
+         * Prints one column of the customer demand table that the retailer faces, one line a row.
          *
-         * @param s One of the variable names from the graphing menu.
+         * @param s The column to print, "Time" or "Amount".
          */
         public void PrintRetailerVariable(string s)
         {
+            foreach (System.Data.DataRow rw in GlobalObjects.instance().GetCustomerDemandRef().DTableCustDemand.Rows)
+            {
+                Console.WriteLine("Retailer Variable Test>" + rw[s]);
+            }
         }
 
         /**
