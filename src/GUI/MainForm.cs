@@ -19,10 +19,10 @@ namespace SDSWorkshop.GUI
 		/// </summary>
 		public static Action<string> ShowMessage = text => MessageBox.Show(text, "SDS Workshop");
 
-		public TabControl Tabs = new TabControl { Dock = DockStyle.Fill };
-		public TabPage InputPage = new TabPage("Simulation Input");
-		public TabPage ResultsPage = new TabPage("Results");
-		public TabPage OptimiserPage = new TabPage("Optimiser");
+		private TabControl Tabs = new TabControl { Dock = DockStyle.Fill };
+		private TabPage InputPage = new TabPage("Simulation Input");
+		private TabPage ResultsPage = new TabPage("Results");
+		private TabPage OptimiserPage = new TabPage("Optimiser");
 
 		// Simulation input panel
 		public Chart SimCustDemandChart = new Chart { Location = new Point(10, 10), Size = new Size(560, 520) };
