@@ -37,16 +37,6 @@ namespace dotnetCHARTING.WinForms
             items.Add(e);
         }
 
-        public int Count
-        {
-            get { return items.Count; }
-        }
-
-        public Element this[int i]
-        {
-            get { return items[i]; }
-        }
-
         public IEnumerator<Element> GetEnumerator()
         {
             return items.GetEnumerator();

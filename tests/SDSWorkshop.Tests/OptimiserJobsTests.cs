@@ -39,7 +39,7 @@ namespace SDSWorkshop.Tests
             Assert.False(main.ExploreButton.Enabled);
 
             Workshop.Click(main.RunOptimiserButton);
-            Assert.Equal(18, main.ChartSolutionSet.SeriesCollection.Single().Elements.Count);
+            Assert.Equal(18, main.ChartSolutionSet.SeriesCollection.Single().Elements.Count());
             Assert.False(main.OptProgressBar1.Visible);
             Assert.True(main.ExploreButton.Enabled);
             Assert.Empty(Workshop.Messages);
@@ -60,7 +60,7 @@ namespace SDSWorkshop.Tests
             Workshop.Click(main.ExploreButton);
             ExploreParetoForm form = (ExploreParetoForm)Workshop.Objects.GetParetoForm();
             Assert.True(form.Visible);
-            Assert.Equal(solutions.Length, form.chart1.SeriesCollection.Single().Elements.Count);
+            Assert.Equal(solutions.Length, form.chart1.SeriesCollection.Single().Elements.Count());
             Assert.Equal(solutions, form.comboBox1.Items.Cast<string>());
             Assert.Equal(Convert.ToString(output.GetSolutionParameterValues(solutions[0])[6]), form.TB_TCOST_R.Text);
 

@@ -29,7 +29,7 @@ namespace SDSWorkshop.Tests
 
             demand[10]["Amount"] = 300.0;
             form.UpdateChartButton.PerformClick();
-            Assert.Equal(300, main.SimCustDemandChart.SeriesCollection.Single().Elements[10].YValue);
+            Assert.Equal(300, main.SimCustDemandChart.SeriesCollection.Single().Elements.ElementAt(10).YValue);
 
             Workshop.Click(main.RunSimulationButton);
             Assert.Equal(300.0, RetailerResults.Rows[40]["Queue Inflows"]);
@@ -83,12 +83,12 @@ namespace SDSWorkshop.Tests
             Assert.Equal(Workshop.Objects.GetInitStatesRef().ModelRateVars, main.SimComboBoxVar.Items.Cast<string>());
             main.SimComboBoxVar.SelectedItem = "Stock Inflows";
             Assert.Equal("Stock Inflows", main.SimResultsWholesalerChart.Title);
-            Assert.Equal(new[] { 160, 160 }, main.SimResultsWholesalerChart.SeriesCollection.Select(s => s.Elements.Count));
+            Assert.Equal(new[] { 160, 160 }, main.SimResultsWholesalerChart.SeriesCollection.Select(s => s.Elements.Count()));
 
             main.SimComboBoxType.SelectedItem = "Phase";
             main.SimComboBoxVar.SelectedItem = "Wholesaler";
             Assert.Equal("Wholesaler Phase Plot", main.SimResultsWholesalerChart.Title);
-            Assert.Equal(160, main.SimResultsWholesalerChart.SeriesCollection.Single().Elements.Count);
+            Assert.Equal(160, main.SimResultsWholesalerChart.SeriesCollection.Single().Elements.Count());
 
             main.SimComboBoxType.SelectedItem = "Level";
             Assert.Null(main.SimComboBoxVar.SelectedItem);

@@ -15,9 +15,9 @@ namespace SDSWorkshop.Tests
             foreach (dotnetCHARTING.WinForms.Chart chart in new[] { main.SimCustDemandChart, main.ChartDemandOpt })
             {
                 var demand = chart.SeriesCollection[0].Elements;
-                Assert.Equal(40, demand.Count);
-                Assert.Equal(100, demand[4].YValue);
-                Assert.Equal(200, demand[5].YValue);
+                Assert.Equal(40, demand.Count());
+                Assert.Equal(100, demand.ElementAt(4).YValue);
+                Assert.Equal(200, demand.ElementAt(5).YValue);
             }
             Assert.Equal(new[] { "Level", "Rate", "Phase" }, main.SimComboBoxType.Items.Cast<string>());
             Assert.Equal("Level", main.SimComboBoxType.Text);
