@@ -197,7 +197,7 @@ namespace SDSWorkshop.Simulation
             // There is one series and no colour is set, so the chart's default applies.
             SeriesCollection myCollective = new SeriesCollection();
             Series myBox1 = new Series();
-            myBox1.Name = "Retailer";
+            myBox1.Name = "Wholesaler";
             foreach (System.Data.DataRow rw in GlobalObjects.instance().GetSimulatorRef().DTableSimW.Rows)
             {
                 Element One = new Element();
