@@ -305,13 +305,12 @@ namespace SDSWorkshop.Optimisation
         }
 
         /// <summary>
-        /// Callers pass (lower limit, upper limit) into these parameters, giving (L − U)·r + U,
-        /// which lies between the limits. Example: L = 10, U = 20, r = 0.25 gives 17.5, then
-        /// rounded to two decimals.
+        /// Gives (lower − upper)·r + upper, which lies between the limits. Example: lower = 10,
+        /// upper = 20, r = 0.25 gives 17.5, then rounded to two decimals.
         /// </summary>
-        private double GetRandomNumber(double upper, double lower)
+        private double GetRandomNumber(double lower, double upper)
         {
-            double randomNumber = ((upper - lower) * random.NextDouble() + lower);
+            double randomNumber = ((lower - upper) * random.NextDouble() + upper);
             return Math.Round(randomNumber, 2);
         }
 
