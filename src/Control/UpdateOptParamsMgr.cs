@@ -23,8 +23,7 @@ namespace SDSWorkshop.Control
 			// Runs on construction and does the same as ExploreParetoMgr.PopulateParameters for
 			// the current combo box selection.
 			ExploreParetoForm myForm = (ExploreParetoForm)GlobalObjects.instance().GetParetoForm();
-			int index = myForm.comboBox1.SelectedIndex;
-			object selection = (object)myForm.comboBox1.SelectedItem;
+			object selection = myForm.comboBox1.SelectedItem;
 			// Get reference to optimise output
 			OptimiserOutput opt = GlobalObjects.instance().GetOptimiserOutputRef();
 			// With no selection SelectedItem is null and ToString throws. values needs eight
@@ -36,7 +35,7 @@ namespace SDSWorkshop.Control
 			myForm.TB_ERD_AT_W.Text = Convert.ToString(values[3]);
 			myForm.TB_SAT_W.Text = Convert.ToString(values[4]);
 			myForm.TB_SLAT_W.Text = Convert.ToString(values[5]);
-			myForm.TB_TCOST_R .Text = Convert.ToString(values[6]);
+			myForm.TB_TCOST_R.Text = Convert.ToString(values[6]);
 			myForm.TB_TCOST_W.Text = Convert.ToString(values[7]);
 		}
 	}
