@@ -41,9 +41,7 @@ namespace SDSWorkshop.Control
 			System.Windows.Forms.DataGrid dataGrid = myCustDemandForm.CustDemandDataGrid;
 			// load a data set into it
 			CustomerDemand CustD = GlobalObjects.instance().GetCustomerDemandRef();
-			// GetDataSet is called ahead of reading the table and the demand series.
-			CustD.GetDataSet();
-			DataTable myDataTable = CustD.GetDataTable();;
+			DataTable myDataTable = CustD.GetDataTable();
 			// Binding the DefaultView means the grid always shows the demand table's current rows.
 			dataGrid.DataSource = myDataTable.DefaultView;
 			dataGrid.Refresh();
