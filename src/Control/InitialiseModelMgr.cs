@@ -23,7 +23,7 @@ namespace SDSWorkshop.Control
 		{
 			// Every form used below must already be registered in GlobalObjects.
 			InitCustomerDemand(); 
-			InitCustomerDemand2(); 
+			InitOptimiserCustomerDemand(); 
 			InitRetailerGrids();
 			InitWholesalerGrids();
 			InitChartCombos();
@@ -63,7 +63,7 @@ namespace SDSWorkshop.Control
 		}
 
 		// Draws the customer demand chart on the optimiser panel
-		public void InitCustomerDemand2()
+		public void InitOptimiserCustomerDemand()
 		{
 			MainForm mainForm = (MainForm)GlobalObjects.instance().GetMainForm();
 			// Same demand series as the simulation panel chart, drawn on the optimiser panel; it
