@@ -6,7 +6,7 @@ namespace SDSWorkshop.Simulation
 {
     /// <summary>
     /// Fixed demand over periods 0–39: 100 units for periods 0–4, then a step to 200 from period 5
-    /// on. Both tables share one DataSet, and the test table is filled only through AddRow1.
+    /// on. Both tables share one DataSet, and the test table is filled only through AddTestRow.
     /// </summary>
     public class CustomerDemand
     {
@@ -87,7 +87,7 @@ namespace SDSWorkshop.Simulation
             DTableCustDemand.Rows.Add(row);
         }
 
-        public void AddRow1(int time, double amount)
+        public void AddTestRow(int time, double amount)
         {
             DataRow row = DTableCustDemandTest.NewRow();
             row["Time"] = time;
