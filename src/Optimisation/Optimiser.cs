@@ -752,7 +752,7 @@ namespace SDSWorkshop.Optimisation
         /// <summary>
         /// Gives 0–9 a leading zero, e.g. 7 becomes "07".
         /// </summary>
-        private string FormatS(int num)
+        private string FormatTwoDigits(int num)
         {
             StringBuilder str = new StringBuilder();
             if (num < 10)
