@@ -75,27 +75,27 @@ namespace SDSWorkshop.Simulation
         {
 
             SeriesCollection myCollective = new SeriesCollection();
-            Series myBox1 = new Series();
-            myBox1.Name = "Retailer";
+            Series demandSeries = new Series();
+            demandSeries.Name = "Retailer";
             foreach (System.Data.DataRow rw in GlobalObjects.instance().GetCustomerDemandRef().DTableCustDemand.Rows)
             {
-                Element One = new Element();
-                One.XValue = Convert.ToDouble(rw["Time"]);
-                One.YValue = (double)rw["Amount"];
-                myBox1.Elements.Add(One);
+                Element point = new Element();
+                point.XValue = Convert.ToDouble(rw["Time"]);
+                point.YValue = (double)rw["Amount"];
+                demandSeries.Elements.Add(point);
             }
-            myCollective.Add(myBox1);
+            myCollective.Add(demandSeries);
 
-            Series myBox10 = new Series();
-            myBox10.Name = "Wholesaler";
+            Series testDemandSeries = new Series();
+            testDemandSeries.Name = "Wholesaler";
             foreach (System.Data.DataRow rw in GlobalObjects.instance().GetCustomerDemandRef().DTableCustDemandTest.Rows)
             {
-                Element Two = new Element();
-                Two.XValue = Convert.ToDouble(rw["Time"]);
-                Two.YValue = (double)rw["Amount"];
-                myBox10.Elements.Add(Two);
+                Element point = new Element();
+                point.XValue = Convert.ToDouble(rw["Time"]);
+                point.YValue = (double)rw["Amount"];
+                testDemandSeries.Elements.Add(point);
             }
-            myCollective.Add(myBox10);
+            myCollective.Add(testDemandSeries);
             //Set the colors for a series by accessing its DefaultElement's color attribute:
             myCollective[0].DefaultElement.Color = System.Drawing.Color.FromArgb(49, 255, 49);
             myCollective[1].DefaultElement.Color = System.Drawing.Color.FromArgb(255, 255, 0);
@@ -126,27 +126,27 @@ namespace SDSWorkshop.Simulation
             // read from the simulator held by GlobalObjects, not from the one given to this
             // class's constructor.
             SeriesCollection myCollective = new SeriesCollection();
-            Series myBox1 = new Series();
-            myBox1.Name = "Retailer";
+            Series retailerSeries = new Series();
+            retailerSeries.Name = "Retailer";
             foreach (System.Data.DataRow rw in GlobalObjects.instance().GetSimulatorRef().DTableSimR.Rows)
             {
-                Element One = new Element();
-                One.XValue = Convert.ToDouble(rw["Time"]);
-                One.YValue = (double)rw[var];
-                myBox1.Elements.Add(One);
+                Element point = new Element();
+                point.XValue = Convert.ToDouble(rw["Time"]);
+                point.YValue = (double)rw[var];
+                retailerSeries.Elements.Add(point);
             }
-            myCollective.Add(myBox1);
+            myCollective.Add(retailerSeries);
 
-            Series myBox10 = new Series();
-            myBox10.Name = "Wholesaler";
+            Series wholesalerSeries = new Series();
+            wholesalerSeries.Name = "Wholesaler";
             foreach (System.Data.DataRow rw in GlobalObjects.instance().GetSimulatorRef().DTableSimW.Rows)
             {
-                Element Two = new Element();
-                Two.XValue = Convert.ToDouble(rw["Time"]);
-                Two.YValue = (double)rw[var];
-                myBox10.Elements.Add(Two);
+                Element point = new Element();
+                point.XValue = Convert.ToDouble(rw["Time"]);
+                point.YValue = (double)rw[var];
+                wholesalerSeries.Elements.Add(point);
             }
-            myCollective.Add(myBox10);
+            myCollective.Add(wholesalerSeries);
             //Set the colors for a series by accessing its DefaultElement's color attribute:
             myCollective[0].DefaultElement.Color = System.Drawing.Color.FromArgb(49, 255, 49);
             myCollective[1].DefaultElement.Color = System.Drawing.Color.FromArgb(255, 255, 0);
@@ -169,16 +169,16 @@ namespace SDSWorkshop.Simulation
             // table's row order, so the line joins consecutive rows. An empty results table gives
             // a series with no elements.
             SeriesCollection myCollective = new SeriesCollection();
-            Series myBox1 = new Series();
-            myBox1.Name = "Retailer";
+            Series retailerSeries = new Series();
+            retailerSeries.Name = "Retailer";
             foreach (System.Data.DataRow rw in GlobalObjects.instance().GetSimulatorRef().DTableSimR.Rows)
             {
-                Element One = new Element();
-                One.XValue = Convert.ToDouble(rw["Stock"]);
-                One.YValue = (double)rw["Net Flow"];
-                myBox1.Elements.Add(One);
+                Element point = new Element();
+                point.XValue = Convert.ToDouble(rw["Stock"]);
+                point.YValue = (double)rw["Net Flow"];
+                retailerSeries.Elements.Add(point);
             }
-            myCollective.Add(myBox1);
+            myCollective.Add(retailerSeries);
             return myCollective;
         }
 
@@ -196,16 +196,16 @@ namespace SDSWorkshop.Simulation
             // Uses the same two columns as the retailer portrait but from the wholesaler table.
             // There is one series and no colour is set, so the chart's default applies.
             SeriesCollection myCollective = new SeriesCollection();
-            Series myBox1 = new Series();
-            myBox1.Name = "Wholesaler";
+            Series wholesalerSeries = new Series();
+            wholesalerSeries.Name = "Wholesaler";
             foreach (System.Data.DataRow rw in GlobalObjects.instance().GetSimulatorRef().DTableSimW.Rows)
             {
-                Element One = new Element();
-                One.XValue = Convert.ToDouble(rw["Stock"]);
-                One.YValue = (double)rw["Net Flow"];
-                myBox1.Elements.Add(One);
+                Element point = new Element();
+                point.XValue = Convert.ToDouble(rw["Stock"]);
+                point.YValue = (double)rw["Net Flow"];
+                wholesalerSeries.Elements.Add(point);
             }
-            myCollective.Add(myBox1);
+            myCollective.Add(wholesalerSeries);
             return myCollective;
         }
     }
