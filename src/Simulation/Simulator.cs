@@ -620,19 +620,18 @@ namespace SDSWorkshop.Simulation
         /// </summary>
         private void CalculateLevels()
         {
-            Double DeltaTime = Sim_DeltaTime;
             int n = Sim_CurrentCycle;
 
-            Lev_ExpectedCustomerDemand[n] = Lev_ExpectedCustomerDemand[n - 1] + Rate_ChangeECD[n - 1] * DeltaTime;
-            Lev_ExpectedRetailerDemand[n] = Lev_ExpectedRetailerDemand[n - 1] + Rate_ChangeERD[n - 1] * DeltaTime;
-            Lev_RetailerOrderQueue[n] = Lev_RetailerOrderQueue[n - 1] + (Rate_CustomerDemand[n - 1] - Rate_CustomerOrdersFulfilled[n - 1]) * DeltaTime;
-            Lev_RetailerStock[n] = Lev_RetailerStock[n - 1] + (Rate_RA[n - 1] - Rate_CO[n - 1]) * DeltaTime;
-            Lev_RetailerSupplyLine[n] = Lev_RetailerSupplyLine[n - 1] + (Rate_RO[n - 1] - Rate_RA[n - 1]) * DeltaTime;
-            Lev_RetailerTotalCostPayoff[n] = Lev_RetailerTotalCostPayoff[n - 1] + Rate_ChangeRTC[n - 1] * DeltaTime;
-            Lev_WholesalerOrderQueue[n] = Lev_WholesalerOrderQueue[n - 1] + (Rate_RetailerDemand[n - 1] - Rate_RetailerDemandFulfilled[n - 1]) * DeltaTime;
-            Lev_WholesalerStock[n] = Lev_WholesalerStock[n - 1] + (Rate_WA[n - 1] - Rate_RO[n - 1]) * DeltaTime;
-            Lev_WholesalerTotalCostPayoff[n] = Lev_WholesalerTotalCostPayoff[n - 1] + Rate_ChangeWTC[n - 1] * DeltaTime;
-            Lev_WholesalerSupplyLine[n] = Lev_WholesalerSupplyLine[n - 1] + (Rate_WO[n - 1] - Rate_WA[n - 1]) * DeltaTime;
+            Lev_ExpectedCustomerDemand[n] = Lev_ExpectedCustomerDemand[n - 1] + Rate_ChangeECD[n - 1] * Sim_DeltaTime;
+            Lev_ExpectedRetailerDemand[n] = Lev_ExpectedRetailerDemand[n - 1] + Rate_ChangeERD[n - 1] * Sim_DeltaTime;
+            Lev_RetailerOrderQueue[n] = Lev_RetailerOrderQueue[n - 1] + (Rate_CustomerDemand[n - 1] - Rate_CustomerOrdersFulfilled[n - 1]) * Sim_DeltaTime;
+            Lev_RetailerStock[n] = Lev_RetailerStock[n - 1] + (Rate_RA[n - 1] - Rate_CO[n - 1]) * Sim_DeltaTime;
+            Lev_RetailerSupplyLine[n] = Lev_RetailerSupplyLine[n - 1] + (Rate_RO[n - 1] - Rate_RA[n - 1]) * Sim_DeltaTime;
+            Lev_RetailerTotalCostPayoff[n] = Lev_RetailerTotalCostPayoff[n - 1] + Rate_ChangeRTC[n - 1] * Sim_DeltaTime;
+            Lev_WholesalerOrderQueue[n] = Lev_WholesalerOrderQueue[n - 1] + (Rate_RetailerDemand[n - 1] - Rate_RetailerDemandFulfilled[n - 1]) * Sim_DeltaTime;
+            Lev_WholesalerStock[n] = Lev_WholesalerStock[n - 1] + (Rate_WA[n - 1] - Rate_RO[n - 1]) * Sim_DeltaTime;
+            Lev_WholesalerTotalCostPayoff[n] = Lev_WholesalerTotalCostPayoff[n - 1] + Rate_ChangeWTC[n - 1] * Sim_DeltaTime;
+            Lev_WholesalerSupplyLine[n] = Lev_WholesalerSupplyLine[n - 1] + (Rate_WO[n - 1] - Rate_WA[n - 1]) * Sim_DeltaTime;
 
 
         }
