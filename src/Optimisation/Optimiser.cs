@@ -54,8 +54,8 @@ namespace SDSWorkshop.Optimisation
         private DataSet dataSetPF;
         public DataTable dataTableSolPF;
 
-        private double payoff1Normalised;
-        private double payoff2Normalised;
+        private double payoff1Reference;
+        private double payoff2Reference;
 
         private bool notify;
         private RunOptimiserMgr oMgr;
@@ -517,9 +517,9 @@ namespace SDSWorkshop.Optimisation
                 sum2 = sum2 + payoff[i, 1];
             }
 
-            // calculate normalised payoff values
-            payoff1Normalised = sum1 / populationSize;
-            payoff2Normalised = sum2 / populationSize;
+            // the mean costs, which CalculatePayoffsNormalised divides by
+            payoff1Reference = sum1 / populationSize;
+            payoff2Reference = sum2 / populationSize;
         }
 
         /// <summary>
@@ -550,8 +550,8 @@ namespace SDSWorkshop.Optimisation
 
                 simulation.Run();
 
-                payoff[i, 0] = simulation.GetRetailerTotalCost() / payoff1Normalised;
-                payoff[i, 1] = simulation.GetWholesalerTotalCost() / payoff2Normalised;
+                payoff[i, 0] = simulation.GetRetailerTotalCost() / payoff1Reference;
+                payoff[i, 1] = simulation.GetWholesalerTotalCost() / payoff2Reference;
             }
         }
 
